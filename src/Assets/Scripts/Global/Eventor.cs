@@ -69,7 +69,7 @@ public class Eventor : MonoBehaviour
     bool _canReadJournal = false;
     bool _hasCutLeavesBefore = false;
     bool _beenWarned = false;
-    bool _allowedSlope = true;
+    bool _allowedSlope = false;
     bool _canChangeMask = true;
     Dictionary<string, GameObject> _arthurLocations;
 
