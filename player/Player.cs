@@ -88,7 +88,7 @@ public class Player
             var method = script.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
             if (method == null) continue;
             if (handler != "ClickLower" && blocker != null && blocker.activeInHierarchy) return handler + ": the dialogue is up, only ClickLower takes clicks";
-            Engine.Click();
+            if (!handler.StartsWith("OnEnter") && !handler.StartsWith("OnExit") && !handler.StartsWith("MouseOver")) Engine.Click();
             var arguments = method.GetParameters().Select((p, i) => i > 0 || argument == null ? p.DefaultValue
                 : p.ParameterType == typeof(GameObject) ? GameObject.Find(argument) : Convert.ChangeType(argument, p.ParameterType, CultureInfo.InvariantCulture));
             method.Invoke(script, BindingFlags.DoNotWrapExceptions, null, arguments.ToArray(), null);
