@@ -50,7 +50,7 @@ namespace UnityEngine
             Load(scene);
         }
 
-        public static void Load(string scene)
+        static void Load(string scene)
         {
             foreach (var dropped in Objects.Where(o => !o.persistent).ToList())
             {
