@@ -270,7 +270,7 @@ public class JobTests : StoryTest
     public void ArthurClimbsAStepAhead()
     {
         ReachNightThreeWake();
-        Assert.Equal(1, Eventor._aClimb);
+        Assert.Equal((4, 18, 1), (Eventor.timehr, Eventor.timemin, Eventor._aClimb));
         Run("ToTentOuterZip", "wait 1.6");
         Assert.Contains("trigger A_riv_spr takesOver", Logged);
         Say("ToRiver");

@@ -57,6 +57,11 @@ public class RuleTests : StoryTest
         Assert.False(Eventor.SleepMode);
         Run("ClickedSleepingBag", "key Space");
         Assert.Equal("No point waking Arthur up just because I can't sleep.", Textbox);
+        Talk();
+        Say("ToSlope");
+        Run("wait 0.6");
+        Assert.Equal("sound _ropeCreak", Logged.Last(l => l.StartsWith("sound _")));
+        Assert.True(Object("_slope").activeSelf);
     }
 
     [Fact]
