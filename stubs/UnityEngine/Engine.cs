@@ -97,13 +97,13 @@ namespace UnityEngine
             {
                 if (behaviour.gameObject.activeInHierarchy) Send(behaviour, "Update");
             }
-            foreach (var invoke in _invokes.Where(i => Now >= i.Due - Early).ToList())
+            foreach (var invoke in _invokes.Where(i => Reached(i.Due)).ToList())
             {
                 _invokes.Remove(invoke);
                 if (invoke.Rate > 0) _invokes.Add((invoke.Owner, invoke.Method, invoke.Due + invoke.Rate, invoke.Rate));
                 Send(invoke.Owner, invoke.Method);
             }
-            foreach (var routine in _routines.Where(r => Now >= r.Due - Early).ToList())
+            foreach (var routine in _routines.Where(r => Reached(r.Due)).ToList())
             {
                 _routines.Remove(routine);
                 Step(routine.Owner, routine.Routine);
@@ -133,6 +133,8 @@ namespace UnityEngine
         public static void Click() => Input.Click();
 
         public static void MoveMouse(float x, float y) => Input.mousePosition = new Vector3(x, y, 0);
+
+        internal static bool Reached(double due) => Now >= due - Early;
 
         internal static void Write(string text) => Log.Add(new LogEntry(Now, text));
 

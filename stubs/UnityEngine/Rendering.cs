@@ -103,7 +103,7 @@ namespace UnityEngine
 
         void Update()
         {
-            foreach (var animationEvent in _playing.Where(e => Engine.Now >= e.Due).ToList())
+            foreach (var animationEvent in _playing.Where(e => Engine.Reached(e.Due)).ToList())
             {
                 _playing.Remove(animationEvent);
                 foreach (var script in gameObject.components.OfType<MonoBehaviour>().ToList()) Engine.Send(script, animationEvent.Function);
