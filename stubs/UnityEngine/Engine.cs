@@ -193,7 +193,7 @@ namespace UnityEngine
 
         static void Wire(List<Component> made)
         {
-            foreach (var script in made.OfType<MonoBehaviour>().Where(IsScript))
+            foreach (var script in made.Where(c => IsScript(c.GetType())))
             {
                 foreach (var field in script.GetType().GetFields(AnyInstance))
                 {
@@ -206,11 +206,11 @@ namespace UnityEngine
             }
         }
 
-        static bool IsScript(object script) => script.GetType().Assembly != typeof(Engine).Assembly;
+        static bool IsScript(Type type) => typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != typeof(Engine).Assembly;
 
         static Object Resolve(Type type, string name, List<Component> made)
         {
-            if (typeof(MonoBehaviour).IsAssignableFrom(type) && type.Assembly != typeof(Engine).Assembly) return made.FirstOrDefault(type.IsInstanceOfType);
+            if (IsScript(type)) return made.FirstOrDefault(type.IsInstanceOfType);
             if (type == typeof(GameObject)) return SceneObject(name);
             if (typeof(Component).IsAssignableFrom(type))
             {
