@@ -31,10 +31,10 @@ public class Player
                     Engine.Run(Number(words[1]));
                     break;
                 case "key":
-                    Hold(Enum.Parse<KeyCode>(words[1]), 0);
+                    Hold(Key(words[1]), 0);
                     break;
                 case "hold":
-                    Hold(Enum.Parse<KeyCode>(words[1]), Number(words[2]));
+                    Hold(Key(words[1]), Number(words[2]));
                     break;
                 case "mouse":
                     Engine.MoveMouse(Number(words[1]), Number(words[2]));
@@ -88,10 +88,10 @@ public class Player
             var method = script.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
             if (method == null) continue;
             if (handler != "ClickLower" && blocker != null && blocker.activeInHierarchy) return handler + ": the dialogue is up, only ClickLower takes clicks";
-            if (!handler.StartsWith("OnEnter") && !handler.StartsWith("OnExit") && !handler.StartsWith("MouseOver")) Engine.Click();
             var arguments = method.GetParameters().Select((p, i) => i > 0 || argument == null ? p.DefaultValue
                 : p.ParameterType == typeof(GameObject) ? GameObject.Find(argument) : Convert.ChangeType(argument, p.ParameterType, CultureInfo.InvariantCulture));
             method.Invoke(script, BindingFlags.DoNotWrapExceptions, null, arguments.ToArray(), null);
+            if (!handler.StartsWith("OnEnter") && !handler.StartsWith("OnExit") && !handler.StartsWith("MouseOver")) Engine.Click();
             return null;
         }
         return "nothing in the scene takes " + handler;
@@ -116,4 +116,6 @@ public class Player
     }
 
     static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
+
+    static KeyCode Key(string word) => Enum.IsDefined(typeof(KeyCode), word) ? Enum.Parse<KeyCode>(word) : throw new ArgumentException("no key " + word);
 }

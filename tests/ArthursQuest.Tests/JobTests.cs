@@ -301,7 +301,9 @@ public class JobTests : StoryTest
         Assert.DoesNotContain("sound _click", Logged);
         Run("OnEnterMove dig1", "OnExitMove", "OnEnterMove _hideOnGlitch1");
         InOrder("show shovel", "hide shovel", "show cantClick");
-        Run("OnExitMove", "OnEnterMove toClear", "ToClearing");
+        Run("OnExitMove", "OnEnterMove toClear", "goDig", "wait 0.1");
+        Assert.DoesNotContain("sound _click", Logged);
+        Run("ToClearing");
         Assert.Contains("sound _click", Logged);
         Talk();
         Eventor.FinishedDigging();

@@ -52,6 +52,8 @@ public class MenuTests : GameTest
     [Fact]
     public void EscapeQuits()
     {
+        Assert.Contains("no key 5", Run("key 5"));
+        Assert.False(Engine.QuitRequested);
         Run("key Escape");
         Assert.True(Engine.QuitRequested);
         Assert.Equal("quit", Logged.Last());
