@@ -1583,7 +1583,7 @@ public class Eventor : MonoBehaviour
         _spores.SetActive(true);
         if (!_gasMaskEquipped)
         {
-            StartCoroutine(Ending2Swooshy());
+            StartCoroutine(Ending1Swooshy());
         }
         else
         {
@@ -1593,7 +1593,7 @@ public class Eventor : MonoBehaviour
         }
     }
 
-    IEnumerator Ending2Swooshy()
+    IEnumerator Ending1Swooshy()
     {
         yield return new WaitForSeconds(3f);
         _toSpike.SetActive(true);
