@@ -22,7 +22,7 @@ public class EmulatorMenu : MonoBehaviour
         {
             _loading = true;
             InvokeRepeating("LoadAnim", 0, 3);
-            Invoke("LoadAcrophile", 3);
+            Invoke("LoadGame", 3);
         }
     }
 
@@ -31,7 +31,7 @@ public class EmulatorMenu : MonoBehaviour
         StartCoroutine(Loading());
     }
     
-    private void LoadAcrophile()
+    private void LoadGame()
     {
         SceneManager.LoadSceneAsync("Game");
     }
