@@ -62,7 +62,7 @@ public class PostFXScript : MonoBehaviour {
     }
     public void GetWorse()
     {
-        GlitchInterval += -0.018000001f;
+        GlitchInterval -= 0.018000001f;
         GlitchIntensity += 9.4f;
         SquareSize += 0.8f;
     }
